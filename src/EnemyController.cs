@@ -172,7 +172,7 @@ public class EnemyController : MonoBehaviour {
                 SpawnAlert();
         }
         // 2～
-        else if (game.gameLevel < GameCube.GameLevel.l4 && game.gameLevel >= GameCube.GameLevel.l0 && spawnCounter % 5 == 0 && !isLevelAlart)
+        else if (game.gameLevel < GameCube.GameLevel.l4 && game.gameLevel >= GameCube.GameLevel.l1 && spawnCounter % 5 == 0 && !isLevelAlart)
         {
             alertCounter++;
                 // アラートを立てる

@@ -16,5 +16,6 @@ public class ParticleDestroy : MonoBehaviour {
 	}
 
 	private void Destroy(){
+		Destroy (gameObject);
 	}
 }

@@ -131,7 +131,7 @@ public class PlayerCube : MonoBehaviour {
 		}
 	}
 
-    void GetAsset()
+    public void GetAsset()
     {
         int num = game.data.selectPlayer;
 
