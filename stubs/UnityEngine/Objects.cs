@@ -35,6 +35,9 @@ namespace UnityEngine
 		}
 		public static T Instantiate<T>(T original) where T : Object => (T)EngineLoop.Copy(original, null);
 		public static void Destroy(Object obj) => EngineLoop.QueueDestroy(obj);
+		/// <summary>The components of active scene objects.</summary>
+		public static T[] FindObjectsOfType<T>() where T : Object =>
+			EngineLoop.components.Where(c => c.gameObject.live).OfType<T>().ToArray();
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
