@@ -73,6 +73,7 @@ public class Host
 			}
 			sb.Append('\n');
 		}
+		foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>()) sb.Append($"world: {t.name}=\"{t.text}\"\n");
 		var sounds = UnityEngine.Object.FindObjectsOfType<AudioSource>().SelectMany(a => a.played).ToList();
 		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>()) a.played.Clear();
 		if (sounds.Count > 0) sb.Append("sounds: ").Append(string.Join(", ", sounds)).Append('\n');

@@ -278,7 +278,7 @@ namespace UnityEngine
 			for (Type t = from.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !Serialisable(f.FieldType)) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !Serialisable(f.FieldType)) continue;
 					f.SetValue(to, CopyValue(f.GetValue(from), f.FieldType, map));
 				}
 		}

@@ -228,8 +228,10 @@ namespace UnityEngine
 		/// <summary>What this source played, for the host to show.</summary>
 		[NonSerialized] public List<string> played = new List<string>();
 
-		public void Play() => Record(clip);
-		public void Stop() { }
+		public bool isPlaying { get; private set; }
+
+		public void Play() { isPlaying = true; Record(clip); }
+		public void Stop() => isPlaying = false;
 		public void PlayOneShot(AudioClip c) => Record(c);
 
 		void Record(AudioClip c) =>
