@@ -211,3 +211,106 @@ public class GameTests
 		Assert.All(Play.Sound.gameObject.GetComponents<AudioSource>(), s => Assert.True(s.mute));
 	}
 }
+
+public class RunRulesTests
+{
+	static readonly System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+
+	[Fact]
+	public void LevelsRiseEveryFiveRingsThenEveryTenAndWallsKeepASpeedFloor()
+	{
+		Play.Run();
+		GameCube game = Play.Game;
+		int[] rings = { 5, 7, 10, 15, 20, 25, 30 };
+		var levels = rings.Select(r => { game.data.ringCounter = r; game.CheckChangeLevel(); return (int)game.gameLevel + 1; }).ToArray();
+		Assert.Equal(new[] { 2, 2, 3, 4, 5, 5, 6 }, levels);
+		game.enemyCont.moveTime = 1.1f;
+		game.data.ringCounter = 40;
+		game.CheckChangeLevel();
+		Assert.Equal(1f, game.enemyCont.moveTime);
+		game.gameLevel = GameCube.GameLevel.l10;
+		game.data.ringCounter = 100;
+		game.CheckChangeLevel();
+		Assert.Equal(GameCube.GameLevel.l10, game.gameLevel);
+	}
+
+	[Fact]
+	public void AlertsFireOnTheFirstSpawnEveryFifthAtLowLevelsAndEveryTenthLater()
+	{
+		Play.Run();
+		EnemyController enemy = Play.Game.enemyCont;
+		bool Fires(GameCube.GameLevel level, int spawnCounter)
+		{
+			enemy.isLevelAlart = false;
+			Play.Game.gameLevel = level;
+			typeof(EnemyController).GetField("spawnCounter", Private).SetValue(enemy, spawnCounter);
+			typeof(EnemyController).GetMethod("CountAlert", Private).Invoke(enemy, null);
+			return enemy.isLevelAlart;
+		}
+		Assert.True(Fires(GameCube.GameLevel.l1, 0));
+		Assert.True(Fires(GameCube.GameLevel.l1, 5));
+		Assert.False(Fires(GameCube.GameLevel.l2, 7));
+		Assert.False(Fires(GameCube.GameLevel.l5, 5));
+		Assert.True(Fires(GameCube.GameLevel.l5, 20));
+	}
+
+	[Fact]
+	public void TheComboStopsAt99AndTenTurnsEarnTheAchievementFlag()
+	{
+		Host host = Play.Run();
+		Data data = Play.Game.data;
+		host.Wait(0.5f);
+		data.rotCombo = 98;
+		int bonus = data.rotBonus;
+		while (data.rotBonus == bonus) host.Frame();
+		Assert.Equal((99, bonus + 198), (data.rotCombo, data.rotBonus));
+		while (data.rotBonus == bonus + 198) host.Frame();
+		Assert.Equal((99, bonus + 396, true), (data.rotCombo, data.rotBonus, data.is10Rot));
+		Assert.Contains("rotBonus pitch 1.70", host.Show());
+	}
+
+	[Fact]
+	public void EveryFifthPlayShowsTheInterstitialAndItsWallIsLiftedWhenItCloses()
+	{
+		Host host = Play.Run();
+		Play.Game.data.playingNum = 5;
+		host.Wait(2f);
+		host.Hit();
+		host.Wait(1.5f);
+		Assert.Contains("Interstitial ad 0 shown", Play.Log.ToString());
+		Assert.Contains("CloseWindow", Play.Log.ToString());
+		Assert.DoesNotContain("CutOffWall", host.Show());
+		host.Click("Retry");
+		host.Wait(6f);
+		host.Hit();
+		host.Wait(1.5f);
+		Assert.Single(Play.Log.ToString().Split("Interstitial ad").Skip(1));
+	}
+
+	[Fact]
+	public void TheRewardLotteryFollowsItsWeights()
+	{
+		Play.GameOver();
+		GameOverUI over = Object.FindObjectsOfType<GameOverUI>().First();
+		Play.Game.data.bestScore = int.MaxValue;
+		Random.InitState(7);
+		int[] Draw(int level)
+		{
+			Play.Game.data.gamelevelNum = level;
+			var counts = new int[5];
+			for (int i = 0; i < 2000; i++)
+			{
+				over.magnificationNum = 0;
+				over.SetRewardButton();
+				counts[over.magnificationNum]++;
+			}
+			return counts;
+		}
+		int[] high = Draw(5), low = Draw(1);
+		Assert.InRange(high[0], 600, 800);
+		Assert.InRange(low[0], 100, 300);
+		int shown = 4000 - high[0] - low[0];
+		Assert.InRange(high[1] + low[1], 0.37 * shown, 0.43 * shown);
+		Assert.InRange(high[4] + low[4], 0.07 * shown, 0.13 * shown);
+	}
+}
