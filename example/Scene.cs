@@ -293,7 +293,7 @@ public static class Scene
 		over.rewardButtonCanvasGroup.alpha = 0;
 		over.rewardButtonMoveDilation = 0.5f;
 		over.addRewardButtonPos = new Vector3(0, 150, 0);
-		over.rewerdTextBlink = new[] { Label("RewardText", over.rewardButton, new Color(1f, 0.6f, 0f)).gameObject.AddComponent<HSVBlinkText>() };
+		over.rewerdTextBlink = new[] { Label("RewardText", over.rewardButton, new Color(1f, 0.6f, 0f), "VIDEO").gameObject.AddComponent<HSVBlinkText>() };
 		over.rewerdTextBlink[0].blinkDilation = 1f;
 		over.magnification = Label("Magnification", over.rewardButton);
 		over.movieIcon = Art("MovieIcon");
@@ -302,7 +302,7 @@ public static class Scene
 		Press("Retry", o, click, over.RetryButton);
 		Press("Title", o, click, over.TitleButton);
 		GameObject store = Press("Store", o, click, over.Store).gameObject;
-		over.storeTextBlink = Label("StoreText", store, new Color(1f, 0.8f, 0f)).gameObject.AddComponent<HSVBlinkText>();
+		over.storeTextBlink = Label("StoreText", store, new Color(1f, 0.8f, 0f), "STORE").gameObject.AddComponent<HSVBlinkText>();
 		over.storeTextBlink.blinkDilation = 1f;
 		Press("Share", o, click, over.ShareButton);
 		Press("Ranking", o, click, over.Ranking);
