@@ -16,6 +16,7 @@ public class Host
 	{
 		EngineLoop.Reset();
 		Application.persistentDataPath = saveFolder;
+		(Screen.width, Screen.height) = (1080, 1920);
 		if (seed != null) UnityEngine.Random.InitState(seed.Value);
 		Scene.Build();
 	}
