@@ -231,7 +231,7 @@ namespace UnityEngine
 
 		// ---- Instantiate: copies a tree with its serialised fields, inner references remapped ----
 
-		internal static Object Copy(Object original, Transform parent)
+		internal static Object Copy(Object original, Vector3? position = null, Quaternion? rotation = null)
 		{
 			if (original is Material mat) return new Material(mat);
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
@@ -241,7 +241,8 @@ namespace UnityEngine
 			root.name = source.name + "(Clone)";
 			foreach (var pair in map.ToList())
 				if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map);
-			if (parent != null) root.transform.SetParent(parent, false);
+			if (position != null) root.transform.position = position.Value;
+			if (rotation != null) root.transform.rotation = rotation.Value;
 			copying--;
 			RefreshActive(root);
 			return map[original];

@@ -24,16 +24,9 @@ namespace UnityEngine
 		public override int GetHashCode() => id;
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
-		public static Object Instantiate(Object original) => EngineLoop.Copy(original, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = EngineLoop.Copy(original, null);
-			Transform t = copy is GameObject g ? g.transform : ((Component)copy).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return copy;
-		}
-		public static T Instantiate<T>(T original) where T : Object => (T)EngineLoop.Copy(original, null);
+		public static Object Instantiate(Object original) => EngineLoop.Copy(original);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => EngineLoop.Copy(original, position, rotation);
+		public static T Instantiate<T>(T original) where T : Object => (T)EngineLoop.Copy(original);
 		public static void Destroy(Object obj) => EngineLoop.QueueDestroy(obj);
 		/// <summary>The components of active scene objects.</summary>
 		public static T[] FindObjectsOfType<T>() where T : Object =>

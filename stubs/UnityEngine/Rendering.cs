@@ -90,7 +90,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Collider : Component { public bool isTrigger; }
+	public class Collider : Component { }
 	public class BoxCollider : Collider { public Vector3 center; }
 	public class CapsuleCollider : Collider { public Vector3 center; }
 	public class SphereCollider : Collider { public Vector3 center; }

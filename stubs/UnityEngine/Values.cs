@@ -1,16 +1,9 @@
-// Stand-in for the Unity engine's value types (Vector2, Vector3, Quaternion, Matrix4x4, Color,
+// Stand-in for the Unity engine's value types (Vector3, Quaternion, Matrix4x4, Color,
 // Mathf, Bounds, Rect) with Unity's semantics: only what the game's scripts use.
 using System;
 
 namespace UnityEngine
 {
-	public struct Vector2
-	{
-		public float x, y;
-		public Vector2(float x, float y) { this.x = x; this.y = y; }
-		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-	}
-
 	public struct Vector3
 	{
 		public float x, y, z;
@@ -210,7 +203,6 @@ namespace UnityEngine
 	{
 		public Vector3 center, extents;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-		public Vector3 size => extents * 2f;
 		public Vector3 min => center - extents;
 		public Vector3 max => center + extents;
 	}
