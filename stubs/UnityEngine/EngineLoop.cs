@@ -69,7 +69,7 @@ namespace UnityEngine
 				found = false;
 				foreach (MonoBehaviour mb in Live().Where(m => !m.started))
 				{
-					if (mb.started || !IsLive(mb)) continue;
+					if (!IsLive(mb)) continue;
 					mb.started = found = true;
 					Send(mb, "Start");
 				}
@@ -233,8 +233,7 @@ namespace UnityEngine
 
 		internal static Object Copy(Object original, Vector3? position = null, Quaternion? rotation = null)
 		{
-			if (original is Material mat) return new Material(mat);
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
+			var source = (GameObject)original;
 			var map = new Dictionary<Object, Object>();
 			copying++;
 			GameObject root = CloneTree(source, map);
@@ -245,7 +244,7 @@ namespace UnityEngine
 			if (rotation != null) root.transform.rotation = rotation.Value;
 			copying--;
 			RefreshActive(root);
-			return map[original];
+			return root;
 		}
 
 		static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)

@@ -26,7 +26,6 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) => EngineLoop.Copy(original);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => EngineLoop.Copy(original, position, rotation);
-		public static T Instantiate<T>(T original) where T : Object => (T)EngineLoop.Copy(original);
 		public static void Destroy(Object obj) => EngineLoop.QueueDestroy(obj);
 		/// <summary>The components of active scene objects.</summary>
 		public static T[] FindObjectsOfType<T>() where T : Object =>
@@ -139,7 +138,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Vector3 localPos;
 		Quaternion localRot = Quaternion.identity;
@@ -148,9 +147,7 @@ namespace UnityEngine
 		internal readonly List<Transform> children = new List<Transform>();
 
 		public Transform parent { get => parentTransform; set => SetParent(value); }
-		public int childCount => children.Count;
 		public Transform GetChild(int i) => children[i];
-		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
 		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)

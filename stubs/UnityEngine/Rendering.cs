@@ -23,7 +23,6 @@ namespace UnityEngine
 		}
 		public Color GetColor(string property) => colors.TryGetValue(property, out Color c) ? c : Color.clear;
 		public void SetColor(string property, Color c) => colors[property] = c;
-		public float GetFloat(string property) => floats.TryGetValue(property, out float f) ? f : 0;
 		public void SetFloat(string property, float f) => floats[property] = f;
 		public bool HasProperty(string property) => colors.ContainsKey(property) || floats.ContainsKey(property);
 	}
