@@ -106,9 +106,9 @@ public class ChangePivot : MonoBehaviour
 		// -1.
 		Vector3 pivot = -1* mesh.bounds.center;
 		last_p = p = new Vector3(
-			pivot.x / mesh.bounds.extents.x,
-			pivot.y / mesh.bounds.extents.y,
-			pivot.z / mesh.bounds.extents.z
+			mesh.bounds.extents.x == 0 ? 0 : pivot.x / mesh.bounds.extents.x,
+			mesh.bounds.extents.y == 0 ? 0 : pivot.y / mesh.bounds.extents.y,
+			mesh.bounds.extents.z == 0 ? 0 : pivot.z / mesh.bounds.extents.z
 			);
 	}
 

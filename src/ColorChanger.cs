@@ -35,6 +35,11 @@ public class ColorChanger : MonoBehaviour
 		GameEventManager.resetColor += InitColor; 		// 色を初期化
 	}
 
+	void OnDestroy() {
+		GameEventManager.changeColor -= ChangeColorHSV;
+		GameEventManager.resetColor -= InitColor;
+	}
+
 	public void InitColor(){
 		isColorChange = false;
 		mat.SetColor ("_TintColor", initColor);
@@ -46,7 +51,7 @@ public class ColorChanger : MonoBehaviour
 			return;
 
 		// Progress halts outside the Game state; timer grows by 1 every changeTime seconds.
-		if (timer <= changeTime && isColorChange == true) {
+		if (timer <= 1 && isColorChange == true) {
 			if (game.gameState != GameCube.GameState.Game)
 				return;
 			float changeH = Mathf.Lerp (currentHSV.h, nextH, timer);

@@ -198,7 +198,7 @@ public class Data : MonoBehaviour {
 
 		//ベストリング　ベストスコア　音量
 		EncryptedPlayerPrefs.SetString("saveData", "saveData");
-		EncryptedPlayerPrefs.SetInt("bastScore", bastRing);
+		EncryptedPlayerPrefs.SetInt("bestRing", bastRing);
 		EncryptedPlayerPrefs.SetBool ("soundMute", SoundManager.isMute);
 		EncryptedPlayerPrefs.SetInt ("bestLevel", 1);
 

@@ -140,6 +140,7 @@ public class GameCube : MonoBehaviour {
 		bgCont.SetMeshRenderer(true);
 		countTimer = countNum;
 		gameTimer = 0;
+		isGameTimerStop = false;
 		gameLevel = GameLevel.l1;
 		enemyCont.Init ();
 		SetData();

@@ -44,6 +44,10 @@ public class GameUI : UIBase {
     GameEventManager.showBonusNum += StartBonusTextMove;
   }
 
+  void OnDestroy() {
+    GameEventManager.showBonusNum -= StartBonusTextMove;
+  }
+
   void Update () {
     switch(game.gameState) {
       case GameCube.GameState.Count:
@@ -149,6 +153,7 @@ public class GameUI : UIBase {
 
   IEnumerator MoveBonusText(float inTime, float stopTime, float outTime, int rotNum) {
     BonusInfo bi = CheckBonusInfoUse();
+    if(bi == null) yield break;
     SetBonusText(bi, rotNum);
 
     float timer = 0f;

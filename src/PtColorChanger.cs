@@ -44,6 +44,12 @@ public class PtColorChanger : MonoBehaviour
         GameEventManager.resetColor += InitColor; 		// 色を初期化
     }
 
+    void OnDestroy()
+    {
+        GameEventManager.changeColor -= ChangeColorHSV;
+        GameEventManager.resetColor -= InitColor;
+    }
+
     public void InitColor(){
         isColorChange = false;
         pts.startColor = initColor;
@@ -55,7 +61,7 @@ public class PtColorChanger : MonoBehaviour
             return;
 
         // This halts outside the Game state; timer reaches 1 after changeTime seconds.
-        if (timer <= changeTime && isColorChange == true) {
+        if (timer <= 1 && isColorChange == true) {
             if (game.gameState != GameCube.GameState.Game)
                 return;
             float changeH = Mathf.Lerp (currentHSV.h, nextH, timer);

@@ -164,7 +164,7 @@ public class RotController : MonoBehaviour {
 
             rot = new Vector3(0f, 0f, currentRotSpeed * Time.deltaTime);
             _transform.Rotate(rot);
-            if (currentRotSpeed <= 0f)
+            if (currentRotSpeed >= 0f)
             {
                 SetComboLine();
                 isTurn = false;

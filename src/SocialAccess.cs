@@ -69,6 +69,7 @@ public class SocialAccess : MonoBehaviour {
 	public void LogOut(System.Action callback) {
 		PlayGamesPlatform.Instance.SignOut();
 		isAccess = false;
+		callback();
 	}
 
 	public void UpLeaderboardData(int value, int idNum, System.Action successCallback, System.Action failedCallback) {
@@ -114,11 +115,11 @@ public class SocialAccess : MonoBehaviour {
 		if(isAccess) {
 			PlayGamesPlatform.Instance.ShowLeaderboardUI(googleLeaderBoardID[idNum]);
 		} else {
-			// When not signed in this only signs in; the board is not shown.
 			LogIn(() => {
+				PlayGamesPlatform.Instance.ShowLeaderboardUI(googleLeaderBoardID[idNum]);
+			}, () => {
 				;
-			})
-				;
+			});
 		}
 	}
 

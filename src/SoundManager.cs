@@ -105,53 +105,53 @@ public class SoundManager : MonoBehaviour {
     // ミュート切り替え
     public static void ToggleMute()
     {
-        mute();
+        mute?.Invoke();
     }
     // BGM再生
     public static void PlayBGM(bool value)
     {
-        playBGM(value);
+        playBGM?.Invoke(value);
     }
 
     // プレイヤー壊し
     public static void PlayPlayerBreakSound()
     {
-        playPlayerBreakSound();
+        playPlayerBreakSound?.Invoke();
     }
 
     // プレイヤー通過
     public static void PlayPlayerPassSound()
     {
-        playPlayerPassSound();
+        playPlayerPassSound?.Invoke();
     }
 
     // レベルアップ
     public static void PlayLevelUpSound()
     {
-        playLevelUpSound();
+        playLevelUpSound?.Invoke();
     }
 
     // シールド購入
     public static void PlayBuyShieldSound()
     {
-        playBuyShieldSound();
+        playBuyShieldSound?.Invoke();
     }
 
     public static void PlayShieldBreakSound()
     {
-        playShieldBreakSound();
+        playShieldBreakSound?.Invoke();
     }
 
     // 回転ボーナス
     public static void PlayRotBonusSound(int rotNum)
     {
-        playRotBonusSound(rotNum);
+        playRotBonusSound?.Invoke(rotNum);
     }
 
     // クリック音
     public static void PlayClickSound()
     {
-        playClickSound();
+        playClickSound?.Invoke();
     }
 
     //=================================================

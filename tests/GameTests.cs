@@ -91,6 +91,10 @@ public class GameTests
 		Assert.Contains($"\"Bonus 2 x {combo} Rot\"", show);
 		Assert.Contains("rotBonus pitch 0.95, rotBonus", show);
 		Assert.True(Play.Effect("RotBonus2").isPlaying);
+		// More bonuses at once than there are text slots: the extra one is not shown.
+		for (int i = 1; i <= 4; i++) GameEventManager.ShowBonusNum(i);
+		host.Wait(0.5f);
+		Assert.Contains("\"Bonus 2 x 1 Rot\"", host.Show());
 	}
 
 	[Fact]

@@ -176,7 +176,7 @@ public class ToolTests
 		var changer = new GameObject("Tube").AddComponent<ColorChanger>();
 		(changer.mat, changer.changeTime, changer.initColor) = (mat, 1f, ColorHSV.FromHsv(100, 200, 200));
 		var pt = new GameObject("Pt", typeof(ParticleSystem)).AddComponent<PtColorChanger>();
-		(pt.pts, pt.changeTime) = (pt.GetComponent<ParticleSystem>(), 1f);
+		(pt.pts, pt.changeTime) = (pt.GetComponent<ParticleSystem>(), 0.5f);
 		pt.pts.startColor = ColorHSV.FromHsv(100, 200, 200);
 		Frames(1);
 		changer.InitColor();
@@ -187,6 +187,11 @@ public class ToolTests
 		GameEventManager.ResetColor();
 		Assert.Equal(changer.initColor, mat.GetColor("_TintColor"));
 		Assert.InRange(pt.pts.startColor.h(), 98, 102);
+		Object.Destroy(pt.gameObject);
+		Frames(1);
+		pt.pts.startColor = Color.black;
+		GameEventManager.ResetColor();
+		Assert.Equal(Color.black, pt.pts.startColor);
 	}
 
 	[Fact]
@@ -258,6 +263,7 @@ public class ToolTests
 	{
 		NewScene();
 		Game(GameCube.GameState.Game);
+		SoundManager.PlayClickSound(); // no manager has started yet: nothing plays
 		var names = new[] { "Touch", "PlayerBreak", "RotBonus", "RotBonus2", "ShieldBreak", "Ring" };
 		EngineLoop.assetMode = true;
 		var prefabs = names.Select(n =>
@@ -293,11 +299,13 @@ public class ToolTests
 		var social = new GameObject("Social").AddComponent<SocialAccess>();
 		social.googleLeaderBoardID = new[] { "score", "ring" };
 		Assert.True(social.isAccess && social.CheckLogIn());
-		social.LogOut(() => { });
+		bool loggedOut = false;
+		social.LogOut(() => loggedOut = true);
+		Assert.True(loggedOut);
 		Assert.False(social.isAccess || social.CheckLogIn());
 		social.ShowLeaderboard(1);
 		Assert.True(social.isAccess && social.CheckLogIn());
-		Assert.DoesNotContain("Leaderboard ring", log.ToString());
+		Assert.Contains("Leaderboard ring: no score", log.ToString());
 		social.UpLeaderboardData(12, 1, () => { }, () => { });
 		social.ShowLeaderboard(1);
 		Assert.Contains("Leaderboard ring: 12", log.ToString());
