@@ -26,7 +26,7 @@ public class ChangePivot : MonoBehaviour
 
 	Collider col = null;
 
-	Vector3 pibotPos;
+	Vector3 pivotPos;
 
 	bool pivotUnchanged;
 	
@@ -161,10 +161,10 @@ public class ChangePivot : MonoBehaviour
 	void OnDrawGizmos() {
 		Gizmos.color = Color.red;
 		
-		Vector3 pibotPosition = pibotPos + transform.localPosition;
+		Vector3 pivotPosition = pivotPos + transform.localPosition;
 		
 		// draw a sphere at the pivot position
-		Gizmos.DrawSphere(pibotPosition, 0.05f);
+		Gizmos.DrawSphere(pivotPosition, 0.05f);
 	}
 
 	public void ChangeCenter() {

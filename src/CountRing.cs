@@ -4,7 +4,7 @@ public class CountRing : MonoBehaviour {
   #region parameter
   Color color;
   Color changeColor;
-  Vector3 intScale;
+  Vector3 initScale;
   float timer = 0f;
 
   Transform _transform;
@@ -17,7 +17,7 @@ public class CountRing : MonoBehaviour {
   #region Function
   void Awake() {
     _transform = transform;
-    intScale = _transform.localScale;
+    initScale = _transform.localScale;
 
     isHasTintColor = gameObject.GetComponent<Renderer>().material.HasProperty("_TintColor");
     if(isHasTintColor) color = gameObject.GetComponent<Renderer>().material.GetColor("_TintColor");
@@ -53,13 +53,13 @@ public class CountRing : MonoBehaviour {
   public void ResetParameter() {
     timer = 0f;
     if(isHasTintColor) changeColor = color;
-    _transform.localScale = intScale;
+    _transform.localScale = initScale;
   }
 
   void OnEnable() {
     timer = 0f;
     if(isHasTintColor) changeColor = color;
-    _transform.localScale = intScale;
+    _transform.localScale = initScale;
   }
   #endregion
 }

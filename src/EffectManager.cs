@@ -24,9 +24,9 @@ public class EffectManager : MonoBehaviour
 	private Transform playerBreakTransform;
 	private Transform rotBonusTransform;
 	private Transform rotBonus2Transform;
-	private Transform rotBonusRotTrasnform;
-	private Transform shieldBreakTrasnform;
-	private Transform enemyBreakRingTrasnform;
+	private Transform rotBonusRotTransform;
+	private Transform shieldBreakTransform;
+	private Transform enemyBreakRingTransform;
 	List<Transform> enemyBreakTransformList;
 	/// <summary>
 	/// type selects an effect by its position in enemyBreakPreList.
@@ -74,13 +74,13 @@ public class EffectManager : MonoBehaviour
 		// This is set below the BonusRot pivot before reparenting, so rotating BonusRot on Z
 		// swings the effect around that pivot.
 		rotBonusTransform.SetPositionY (-4);
-		rotBonusRotTrasnform = GameObjectCommon.InstSetParent (new GameObject ("BonusRot"), gameObject, false).transform;
-		rotBonusTransform.SetParent (rotBonusRotTrasnform);		
+		rotBonusRotTransform = GameObjectCommon.InstSetParent (new GameObject ("BonusRot"), gameObject, false).transform;
+		rotBonusTransform.SetParent (rotBonusRotTransform);		
 		playerBreakTransform = playerBreak.transform;
 		touchEffectTransform = touchEffect.transform;
 		rotBonus2Transform = rotBonus2.transform;
-		shieldBreakTrasnform = shieldBreak.transform;
-		enemyBreakRingTrasnform = enemyBreakRing.transform;
+		shieldBreakTransform = shieldBreak.transform;
+		enemyBreakRingTransform = enemyBreakRing.transform;
 		playerBreak.gameObject.SetActive (false);
 		touchEffect.gameObject.SetActive (false);
 		rotBonus.gameObject.SetActive (false);
@@ -158,7 +158,7 @@ public class EffectManager : MonoBehaviour
 		particle.p [1].startColor = color;
 		enemyBreakRing.startColor = color;
 		enemyBreakTransformList [type].rotation = rot;
-		enemyBreakRingTrasnform.rotation = rot;
+		enemyBreakRingTransform.rotation = rot;
 		// This appends the callback, while the other effects assign and so replace it.
 		particle.endPerticleFunc += callback;
 		enemyBreakList [type].Play ();
@@ -182,7 +182,7 @@ public class EffectManager : MonoBehaviour
 	private void RotBonus (float rotZ, int num, Action callback)
 	{
 		rotBonus.gameObject.SetActive (true);
-		rotBonusRotTrasnform.SetLocalEulerAnglesZ (rotZ);
+		rotBonusRotTransform.SetLocalEulerAnglesZ (rotZ);
 		// Requires the ParticleBase on rotBonus to be a RotBonusPt.
 		var particle = rotBonus.gameObject.GetComponent<ParticleBase> () as RotBonusPt;
 		foreach (var item in particle.p) {
@@ -206,7 +206,7 @@ public class EffectManager : MonoBehaviour
 	private void ShieldBreak (Vector3 pos, Action callback)
 	{
 		shieldBreak.gameObject.SetActive (true);
-		shieldBreakTrasnform.position = pos;
+		shieldBreakTransform.position = pos;
 		var particle = shieldBreak.gameObject.GetComponent<ParticleBase> ();
 		foreach (var item in particle.p) {
 			item.Simulate (0f);

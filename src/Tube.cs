@@ -2,16 +2,16 @@ using UnityEngine;
 public class Tube : MonoBehaviour
 {
 	public float rotateNum;
-	private Transform _transfrom;
+	private Transform _transform;
 
 	void Start()
 	{
-		_transfrom = transform;
+		_transform = transform;
 	}
 
 	void Update()
 	{
 		// rotateNum is degrees per second about local z; 90 gives a quarter turn per second.
-		_transfrom.Rotate (new Vector3 (0, 0, rotateNum * Time.deltaTime));
+		_transform.Rotate (new Vector3 (0, 0, rotateNum * Time.deltaTime));
 	}
 }

@@ -1,15 +1,15 @@
 using UnityEngine;
 
 public class UICube : MonoBehaviour {
-    Transform _trasnform;
+    Transform _transform;
 
 	void Awake () {
-        _trasnform = this.transform;
+        _transform = this.transform;
 	}
 	
 	
 	void Update () {
         // Turns 30 degrees per second around Y, whatever the frame rate.
-        _trasnform.Rotate(new Vector3(0, 30 * Time.deltaTime, 0));
+        _transform.Rotate(new Vector3(0, 30 * Time.deltaTime, 0));
 	}
 }
