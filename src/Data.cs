@@ -272,7 +272,7 @@ public class Data : MonoBehaviour {
 	}
 
 	//ルール読了のセーブ
-	public void SaveReadRulea(){
+	public void SaveReadRules(){
 		// No method here ever clears this flag once it is set.
 		isReadRules = true;
 		EncryptedPlayerPrefs.SetBool ("readRules", isReadRules);

@@ -160,7 +160,7 @@ public class EffectManager : MonoBehaviour
 		enemyBreakTransformList [type].rotation = rot;
 		enemyBreakRingTransform.rotation = rot;
 		// This appends the callback, while the other effects assign and so replace it.
-		particle.endPerticleFunc += callback;
+		particle.endParticleFunc += callback;
 		enemyBreakList [type].Play ();
 		enemyBreakRing.Play ();
 	}
@@ -175,7 +175,7 @@ public class EffectManager : MonoBehaviour
 			// the beginning.
 			item.Simulate (0f);
 		}
-		particle.endPerticleFunc = callback;
+		particle.endParticleFunc = callback;
 		playerBreak.Play ();
 	}
 
@@ -188,7 +188,7 @@ public class EffectManager : MonoBehaviour
 		foreach (var item in particle.p) {
 			item.Simulate (0f);
 		}
-		particle.endPerticleFunc = callback;
+		particle.endParticleFunc = callback;
 		particle.InitPt ();
 		rotBonus.Play ();
 	}
@@ -199,7 +199,7 @@ public class EffectManager : MonoBehaviour
 		// This effect always plays at the world origin.
 		rotBonus2Transform.position = Vector3.zero;
 		var particle = rotBonus2.gameObject.GetComponent<ParticleBase> ();
-		particle.endPerticleFunc = callback;
+		particle.endParticleFunc = callback;
 		rotBonus2.Play ();
 	}
 
@@ -211,7 +211,7 @@ public class EffectManager : MonoBehaviour
 		foreach (var item in particle.p) {
 			item.Simulate (0f);
 		}
-		particle.endPerticleFunc = callback;
+		particle.endParticleFunc = callback;
 		shieldBreak.Play ();
 	}
 

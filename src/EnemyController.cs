@@ -147,7 +147,7 @@ public class EnemyController : MonoBehaviour {
         enemyMat.SetColor("_TintColor", changeColor);
     }
     // レベルち直す
-    private void ResetParmeter()
+    private void ResetParameter()
     {
         previousLevel = -1;
     }
@@ -312,7 +312,7 @@ public class EnemyController : MonoBehaviour {
     }
 
     // 削除処理
-    public void DeletEnemy()
+    public void DeleteEnemy()
     {
         ObjectPool.instance.AllReleaseGameObject();
     }

@@ -254,7 +254,7 @@ public class GameCube : MonoBehaviour {
 		// curScore is computed once and passed to every check below, so all read the same value.
 		int curScore = data.CheckScore();
 		data.CountPoint(curScore);
-        uiCont.gameOverUI.SetSucore(curScore, data.ringCounter, data.gamelevelNum);
+        uiCont.gameOverUI.SetScore(curScore, data.ringCounter, data.gamelevelNum);
         uiCont.gameOverUI.SetBestScore(data.CheckBestScore(curScore), curScore);
         uiCont.gameOverUI.SetBestRing(data.CheckBestRing(data.ringCounter), data.ringCounter);
         uiCont.gameOverUI.SetBestLevel(data.CheckBestLevel(data.gamelevelNum), data.gamelevelNum);

@@ -151,7 +151,7 @@ public class GameOverUI : UIBase {
     game.socialAccess.ShowLeaderboard();
   }
 
-  public void SetSucore(int sc, int ringNum, int lv) {
+  public void SetScore(int sc, int ringNum, int lv) {
     ring.text = ringNum.ToString("00000");
     score.text = sc.ToString("0000000");
     if(lv >= 10) level.text = "MAX";
@@ -386,7 +386,7 @@ public class GameOverUI : UIBase {
 
   void OkAction() {
     ButtonInteractable(false);
-    game.unityAds.ShowAds(WatchMoveReward, MoveNG);
+    game.unityAds.ShowAds(WatchMovieReward, MovieNG);
   }
 
 
@@ -394,7 +394,7 @@ public class GameOverUI : UIBase {
     Debug.Log("cancel");
   }
 
-  public void WatchMoveReward(ShowResult res) {
+  public void WatchMovieReward(ShowResult res) {
     if(res == ShowResult.Failed) {
       ButtonInteractable(true);
       Debug.Log("再生失敗");
@@ -409,7 +409,7 @@ public class GameOverUI : UIBase {
     }
   }
 
-  public void MoveNG() {
+  public void MovieNG() {
     ButtonInteractable(true);
   }
 

@@ -6,12 +6,12 @@ public class HowToUI : UIBase {
   public Image tutrialImage;
 
   void Start(){
-    SetTutrialTexture();
+    SetTutorialTexture();
 
     SetUIBase();
   }
 
-  public void SetTutrialTexture(){
+  public void SetTutorialTexture(){
     if(GameCube.deviceLanguage == "Japanese") tutrialImage.sprite = Resources.Load<Sprite>("Textures/HowToPlay_Jp");
     else tutrialImage.sprite = Resources.Load<Sprite>("Textures/HowToPlay_En");
   }

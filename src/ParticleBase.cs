@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 
 public class ParticleBase : MonoBehaviour {
-	public Action endPerticleFunc;
+	public Action endParticleFunc;
 	public ParticleSystem[] p;
 	[HideInInspector]public Transform _transform;
 
@@ -22,8 +22,8 @@ public class ParticleBase : MonoBehaviour {
 	/// Runs the end callback, then deactivates the first system's object rather than destroying it.
 	/// </summary>
 	private void Destroy(){
-		if (endPerticleFunc != null) {
-			endPerticleFunc ();
+		if (endParticleFunc != null) {
+			endParticleFunc ();
 		}
 		p [0].gameObject.SetActive (false);
 	}

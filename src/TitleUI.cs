@@ -15,7 +15,7 @@ public class TitleUI : UIBase {
   public void StartButton() {
     // ルール未読なら遊び方を先に開く
     if(!game.data.isReadRules) {
-      game.data.SaveReadRulea();
+      game.data.SaveReadRules();
       game.ChangeGameState(GameCube.GameState.HowTo);
       uiCont.howToUI.StartFadeIn();
       return;

@@ -201,7 +201,7 @@ public class ToolTests
 		var withBase = new GameObject("Base", typeof(ParticleSystem));
 		var particle = withBase.AddComponent<ParticleBase>();
 		bool ended = false;
-		particle.endPerticleFunc = () => ended = true;
+		particle.endParticleFunc = () => ended = true;
 		var withDestroy = new GameObject("Destroy", typeof(ParticleSystem));
 		withDestroy.AddComponent<ParticleDestroy>();
 		foreach (var ps in Object.FindObjectsOfType<ParticleSystem>()) { ps.duration = 0.5f; ps.Play(); }
