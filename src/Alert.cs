@@ -50,13 +50,13 @@ public class Alert : MonoBehaviour {
     }
 
 	public void MoveAlert() {
-		// Moves zPos in the enemies' move time, then returns to the pool and clears isLevelAlart.
+		// Moves zPos in the enemies' move time, then returns to the pool and clears isLevelAlert.
 		_transform.DOLocalMoveZ(_transform.localPosition.z + zPos, game.enemyCont.moveTime).SetEase(Ease.Linear).OnComplete(Comp);
 	}
 
 	void Comp() {
 		ObjectPool.instance.ReleaseGameObject(this.gameObject);
-		game.enemyCont.isLevelAlart = false;
+		game.enemyCont.isLevelAlert = false;
 	}
 
 	void OnDisable() {

@@ -21,7 +21,7 @@ public class Data : MonoBehaviour {
 	public int selectPlayer;
     public bool isBuyShield;
 	public bool isShield;
-	public int bastRing;
+	public int bestRing;
 	public int bestScore;
 	public int bestLevel;
 	public int rankingNum = 3;
@@ -71,8 +71,8 @@ public class Data : MonoBehaviour {
 
 	//ベストリングの更新を調べる
 	public bool CheckBestRing(int ringNum){
-		if (ringNum > bastRing) {
-			bastRing = ringNum;
+		if (ringNum > bestRing) {
+			bestRing = ringNum;
 			return true;
 		}
 		return false;
@@ -169,7 +169,7 @@ public class Data : MonoBehaviour {
 
 		//セーブデータの読み込み
 		isReadRules = PreviewLabs.PlayerPrefs.GetBool ("readRules"); 
-		bastRing = PreviewLabs.PlayerPrefs.GetInt ("bestRing");
+		bestRing = PreviewLabs.PlayerPrefs.GetInt ("bestRing");
 		bestScore = PreviewLabs.PlayerPrefs.GetInt ("bestScore");
 		bestLevel = PreviewLabs.PlayerPrefs.GetInt ("bestLevel");
 		point = PreviewLabs.PlayerPrefs.GetInt ("point");
@@ -198,7 +198,7 @@ public class Data : MonoBehaviour {
 
 		//ベストリング　ベストスコア　音量
 		EncryptedPlayerPrefs.SetString("saveData", "saveData");
-		EncryptedPlayerPrefs.SetInt("bestRing", bastRing);
+		EncryptedPlayerPrefs.SetInt("bestRing", bestRing);
 		EncryptedPlayerPrefs.SetBool ("soundMute", SoundManager.isMute);
 		EncryptedPlayerPrefs.SetInt ("bestLevel", 1);
 
@@ -238,7 +238,7 @@ public class Data : MonoBehaviour {
 	public void SaveData(){
 		// The marker is rewritten so CheckPrefs finds a save on the next launch.
 		EncryptedPlayerPrefs.SetString("saveData", "saveData");
-		EncryptedPlayerPrefs.SetInt("bestRing", bastRing);
+		EncryptedPlayerPrefs.SetInt("bestRing", bestRing);
 		EncryptedPlayerPrefs.SetInt("bestScore", bestScore);
 		EncryptedPlayerPrefs.SetInt ("point", point);
 		EncryptedPlayerPrefs.SetInt ("bestLevel", bestLevel);
@@ -359,7 +359,7 @@ public class Data : MonoBehaviour {
 		rotCombo = 0;
 		rotBonus = 0;
 		score = 0;
-		bastRing = 0;
+		bestRing = 0;
 		bestScore = 0;
 		gamelevelNum = 0;
 		getPoint = 0;

@@ -56,7 +56,7 @@ public class EnemyController : MonoBehaviour {
 
     // 各タイミングで、アラートを鳴らすか指定する
     [HideInInspector]
-    public bool isLevelAlart;
+    public bool isLevelAlert;
     // 色変化させるか指定
     [HideInInspector]
     public bool isColorChange;
@@ -163,29 +163,29 @@ public class EnemyController : MonoBehaviour {
     private void CountAlert()
     {
         // ゲームスタートから1レベルの時
-        if (spawnCounter == 0 && !isLevelAlart)
+        if (spawnCounter == 0 && !isLevelAlert)
         {
             alertCounter++;
                 // アラートを立てる
-                isLevelAlart = true;
+                isLevelAlert = true;
                 // アラート発射
                 SpawnAlert();
         }
         // 2～
-        else if (game.gameLevel < GameCube.GameLevel.l4 && game.gameLevel >= GameCube.GameLevel.l1 && spawnCounter % 5 == 0 && !isLevelAlart)
+        else if (game.gameLevel < GameCube.GameLevel.l4 && game.gameLevel >= GameCube.GameLevel.l1 && spawnCounter % 5 == 0 && !isLevelAlert)
         {
             alertCounter++;
                 // アラートを立てる
-                isLevelAlart = true;
+                isLevelAlert = true;
                 // アラート発射
                 SpawnAlert();
         }
         // レベル3～
-        else if (game.gameLevel > GameCube.GameLevel.l2 && spawnCounter % 10 == 0 && !isLevelAlart && alertCounter < 10)
+        else if (game.gameLevel > GameCube.GameLevel.l2 && spawnCounter % 10 == 0 && !isLevelAlert && alertCounter < 10)
         {
             alertCounter++;
                 // アラートを立てる
-                isLevelAlart = true;
+                isLevelAlert = true;
                 // アラート発射
                 SpawnAlert();
         }
@@ -320,7 +320,7 @@ public class EnemyController : MonoBehaviour {
     // 初期化
     public void Init()
     {
-        isLevelAlart = false;
+        isLevelAlert = false;
         previousLevel = -1;
         spawnCounter = 0;
         alertCounter = 0;

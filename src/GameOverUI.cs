@@ -174,7 +174,7 @@ public class GameOverUI : UIBase {
       bestRingNew.enabled = true;
     }else{
       bestRingNew.enabled = false;
-      bestRing.text = game.data.bastRing.ToString("00000");
+      bestRing.text = game.data.bestRing.ToString("00000");
     }
   }
 

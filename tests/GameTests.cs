@@ -245,11 +245,11 @@ public class RunRulesTests
 		EnemyController enemy = Play.Game.enemyCont;
 		bool Fires(GameCube.GameLevel level, int spawnCounter)
 		{
-			enemy.isLevelAlart = false;
+			enemy.isLevelAlert = false;
 			Play.Game.gameLevel = level;
 			typeof(EnemyController).GetField("spawnCounter", Private).SetValue(enemy, spawnCounter);
 			typeof(EnemyController).GetMethod("CountAlert", Private).Invoke(enemy, null);
-			return enemy.isLevelAlart;
+			return enemy.isLevelAlert;
 		}
 		Assert.True(Fires(GameCube.GameLevel.l1, 0));
 		Assert.True(Fires(GameCube.GameLevel.l1, 5));

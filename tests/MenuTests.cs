@@ -172,10 +172,10 @@ public class MenuTests
 		Host host = Store();
 		host.Click("Ball");
 		Data before = Play.Game.data;
-		var saved = (before.bestScore, before.bastRing, before.point, before.selectPlayer, before.scoreRankList[0], before.buyPlayerList[1]);
+		var saved = (before.bestScore, before.bestRing, before.point, before.selectPlayer, before.scoreRankList[0], before.buyPlayerList[1]);
 		Play.Start(Play.Folder);
 		Data data = Play.Game.data;
-		Assert.Equal(saved, (data.bestScore, data.bastRing, data.point, data.selectPlayer, data.scoreRankList[0], data.buyPlayerList[1]));
+		Assert.Equal(saved, (data.bestScore, data.bestRing, data.point, data.selectPlayer, data.scoreRankList[0], data.buyPlayerList[1]));
 		Assert.True(data.isReadRules);
 	}
 

@@ -53,12 +53,12 @@ public class DataRulesTests
 	public void ATieIsABestScoreButNotABestRingOrLevel()
 	{
 		Data data = NewData();
-		(data.bestScore, data.bastRing, data.bestLevel) = (100, 7, 3);
+		(data.bestScore, data.bestRing, data.bestLevel) = (100, 7, 3);
 		Assert.True(data.CheckBestScore(100));
 		Assert.False(data.CheckBestRing(7));
 		Assert.False(data.CheckBestLevel(3));
 		Assert.True(data.CheckBestRing(8));
-		Assert.Equal(8, data.bastRing);
+		Assert.Equal(8, data.bestRing);
 		Assert.False(data.CheckBestScore(99));
 	}
 
