@@ -205,8 +205,7 @@ public class GameCube : MonoBehaviour {
 
     void SetAdfurikun()
     {
-        GameState state = gameState;
-        switch (state)
+        switch (gameState)
         {
             case GameState.Init:
 
@@ -222,8 +221,7 @@ public class GameCube : MonoBehaviour {
 
     void SetUnityAds()
     {
-        GameState state = gameState;
-        switch (state)
+        switch (gameState)
         {
             case GameState.Init:
                 if (unityAds == null)

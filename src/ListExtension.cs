@@ -34,13 +34,12 @@ public static class ListExtension
 	public static List<T> AllChange<T>( this List<T> list, T value )
 	{
 		// Writes into the caller's list and returns that same instance.
-		List <T> work = list;
-		for( System.Int32 loop = 0 ; loop < work.Count ; loop++ )
+		for( System.Int32 loop = 0 ; loop < list.Count ; loop++ )
 		{
-			work[ loop ] = value;
+			list[ loop ] = value;
 		}
 
-		return work;
+		return list;
 	}
 
 	/// <summary>

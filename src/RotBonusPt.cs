@@ -76,7 +76,7 @@ public class RotBonusPt : ParticleBase
 			{
 				// Velocity is rebuilt each frame from counter, so the pull grows with time after
 				// the delay; at counter 0.5 the starting speed is 50 toward the target.
-				Vector3 velocity = (( Vector3 )Vector3.Normalize( targetPos - cubePt[ loop ].position )) * counter * 100.0f;
+				Vector3 velocity = Vector3.Normalize( targetPos - cubePt[ loop ].position ) * counter * 100.0f;
 				cubePt[ loop ].position = Vector3.SmoothDamp( cubePt[ loop ].position, targetPos, ref velocity, smoothTime );
 				float distance = Vector3.Distance( targetPos, cubePt[ loop ].position );
 				if( distance <= 0.1f )
@@ -90,7 +90,7 @@ public class RotBonusPt : ParticleBase
 			// パーティクルの方向転換.
 			for( System.Int32 loop = 0 ; loop < partPtNum ; loop++ )
 			{
-				Vector3 velocity = (( Vector3 )Vector3.Normalize( targetPos - pt[ loop ].position )) * counter * 100.0f;
+				Vector3 velocity = Vector3.Normalize( targetPos - pt[ loop ].position ) * counter * 100.0f;
 				pt[ loop ].position = Vector3.SmoothDamp( pt[ loop ].position, targetPos, ref velocity, smoothTime );
 				float distance = Vector3.Distance( targetPos, pt[ loop ].position );
 				// Uses a tighter radius than the cube particles, 0.05 against 0.1.

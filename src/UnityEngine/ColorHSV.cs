@@ -36,7 +36,7 @@ namespace UnityEngine
 				v = 0;
 
 			// HSVから色を生成
-			return FromHsv(h, (float)s / 255.0f, (float)v / 255.0f);
+			return FromHsv(h, s / 255.0f, v / 255.0f);
 		}
 
 		/// <summary>
@@ -78,7 +78,7 @@ namespace UnityEngine
 				// i is the 60° sector 0–5 and f the position within it. Example: h 90, s 1, v 1
 				// gives i 1, f 0.5 and color (0.5, 1, 0).
 				i = (int)(Mathf.Floor(h / 60.0f) % 6);
-				f = h / 60.0f - (float)i;
+				f = h / 60.0f - i;
 				p = v * (1.0f - s);
 				q = v * (1.0f - (f * s));
 				t = v * (1.0f - ((1.0f - f) * s));
